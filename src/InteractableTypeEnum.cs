@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of interactable object.
+/// </summary>
+public enum InteractableTypeEnum
+{
+    Default,
+    CameraZoomToAble,
+    Fixable
+}

@@ -83,12 +83,12 @@ public class ObjectInspector : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs after every tween, but re-snaps only on the return, since inspecting clears nothing
-    /// until then.
+    /// Runs after every tween, but re-snaps only on the return, once StopInspectObject has
+    /// cleared Activated.
     /// </summary>
     public void OnTweenFinish()
     {
-        if (_savedSnapZone != null)
+        if (_savedSnapZone != null && !Activated)
         {
             _objectToInspect.SnapObjectToSnapZone(_savedSnapZone);
             _savedSnapZone = null;

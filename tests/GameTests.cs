@@ -111,6 +111,20 @@ public class GameTests
     }
 
     [Fact]
+    public void InspectedPartFromAZoneStaysInViewThenSnapsBack()
+    {
+        Level(LevelEnum.Cusions, "mouse Blanket," + DoubleClick);
+        Interactable blanket = Get<Interactable>("Blanket");
+        SnapTriggerZone zone = Get<SnapTriggerZone>("ArmZone");
+        Near(Get<Transform>("InspectableLocation").position, blanket.transform.position);
+        Assert.Null(zone.SnappedInteractable);
+        Type("down 1,up 1,wait 0.5");
+        Near(zone.transform.position, blanket.transform.position);
+        Assert.Same(blanket, zone.SnappedInteractable);
+        Assert.Same(zone, blanket.SnappedZone);
+    }
+
+    [Fact]
     public void WhileInspectingASubPartIsDraggedFreeAndATearIsFixed()
     {
         Level(LevelEnum.Cusions, "mouse Pillow," + DoubleClick + ",mouse Tassel,down 0,wait 0.1,mouse 600 100,wait 0.1");

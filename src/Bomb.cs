@@ -210,7 +210,8 @@ public class Bomb : MonoBehaviour
 
     public IEnumerator TickDown()
     {
-        // The loop stops at 0:00. Setting Disarmed also breaks out, and then no explosion follows.
+        // The loop stops at 0:00. Setting Disarmed also breaks out, and then no explosion follows;
+        // an explosion before then stops it.
         while ((_minutes > 0) || (_minutes == 0 && _seconds > 0))
         {
             if (Disarmed)
@@ -227,7 +228,7 @@ public class Bomb : MonoBehaviour
                 _seconds = 59;
             }
 
-            TimerText.text = "0" + _minutes + ":" + _seconds;
+            TimerText.text = "0" + _minutes + ":" + _seconds.ToString("00");
             yield return new WaitForSeconds(1);
         }
 
@@ -245,6 +246,8 @@ public class Bomb : MonoBehaviour
     {
         InstructionText.text = "NOOOOOO";
 
+        // The countdown ends with the explosion, so it cannot go off again at 0:00.
+        StopAllCoroutines();
         Disarming = false;
 
         for (int i = 0; i < Wires.Length; i++)
@@ -254,7 +257,7 @@ public class Bomb : MonoBehaviour
 
         // explode
         FixedJoint[] jnts = FindObjectsOfType<FixedJoint>();
-        float force = 500;
+        float force = ExplosionForce;
         // Every FixedJoint in the scene is destroyed, so all snapped objects come loose, not only
         // the bomb.
         for (int i = 0; i < jnts.Length; i++)

@@ -88,6 +88,12 @@ public class MouseOrbit : MonoBehaviour
 
     public void ZoomToLocation(Vector3 targetLoc, Quaternion targetRot)
     {
+        // A return still running is finished at once, so the view saved below is the old one.
+        if (_zoomCoroutine != null)
+        {
+            StopCoroutine(_zoomCoroutine);
+            StartCoroutine(ZoomFromToCameraSpot(_savedLocation, _savedOrientation, 0f));
+        }
         // The view is saved before zooming so that ReturnToOldLocation can come back to it.
         _savedLocation = transform.position;
         _savedOrientation = transform.rotation;

@@ -35,6 +35,13 @@ public class ObjectInspector : MonoBehaviour
 
     public void InspectObject(Interactable inspectable)
     {
+        // A return still running is finished at once, so the previous part is put back before
+        // the next one is taken.
+        if (_zoomCoroutine != null)
+        {
+            StopCoroutine(_zoomCoroutine);
+            StartCoroutine(BringObjectToView(_savedLocation, _savedOrientation, 0f, true));
+        }
         Activated = true;
         _savedLocation = inspectable.transform.position;
         _savedOrientation = inspectable.transform.rotation;

@@ -189,6 +189,11 @@ namespace UnityEngine
             routine.Done = true;
         }
 
+        public void StopAllCoroutines()
+        {
+            Host.Routines.FindAll(r => r.Owner == this).ForEach(r => r.Done = true);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -108,6 +108,11 @@ public class GameTests
         Near(home, pillow.position);
         Assert.False(pillow.GetComponent<Rigidbody>().isKinematic);
         Assert.True(Get<Transform>("ControlsMainView").gameObject.activeSelf);
+        // Another part taken while the pillow is still on its way back
+        Type("mouse Pillow," + DoubleClick + ",down 1,up 1,mouse Blanket," + DoubleClick);
+        Near(home, pillow.position);
+        Assert.False(pillow.GetComponent<Rigidbody>().isKinematic);
+        Near(Get<Transform>("InspectableLocation").position, Get<Transform>("Blanket").position);
     }
 
     [Fact]
@@ -153,6 +158,9 @@ public class GameTests
         Type("down 1,up 1,wait 0.5");
         Near(new Vector3(0f, 0f, -6f), camera.position);
         Assert.Null(GameObject.Find("StartButton"));
+        // Zoomed again while the camera is still on its way back
+        Type("mouse Bomb,down 0,up 0,wait 0.5,down 1,up 1,wait 0.05,mouse Bomb,down 0,up 0,wait 0.5,down 1,up 1,wait 0.5");
+        Near(new Vector3(0f, 0f, -6f), camera.position);
     }
 
     [Fact]
@@ -247,8 +255,10 @@ public class GameTests
         Assert.Equal("NOOOOOO", bomb.InstructionText.text);
         Assert.False(bomb.Disarmed);
         Assert.Empty(Object.FindObjectsOfType<FixedJoint>());
-        Type("wait 0.5");
+        string shown = bomb.TimerText.text;
+        Type("wait 1.5");
         Assert.True(bomb.transform.position.y > 1f);
+        Assert.Equal(shown, bomb.TimerText.text);
     }
 
     [Fact]

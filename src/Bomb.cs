@@ -257,12 +257,10 @@ public class Bomb : MonoBehaviour
 
         // explode
         FixedJoint[] jnts = FindObjectsOfType<FixedJoint>();
-        float force = ExplosionForce;
         // Every FixedJoint in the scene is destroyed, so all snapped objects come loose, not only
         // the bomb.
         for (int i = 0; i < jnts.Length; i++)
         {
-            Rigidbody rb = jnts[i].GetComponent<Rigidbody>();
             Destroy(jnts[i]);
             
         }
@@ -270,7 +268,7 @@ public class Bomb : MonoBehaviour
         Rigidbody[] objects = FindObjectsOfType<Rigidbody>();
         for (int i = 0; i < objects.Length; i++)
         {
-            objects[i].AddExplosionForce(force, Vector3.zero, 10);
+            objects[i].AddExplosionForce(ExplosionForce, Vector3.zero, 10);
         }
     }
 

@@ -406,8 +406,7 @@ public class InteractionSystem : MonoBehaviour
         if(isHit)
         {
             // Returns null if the collider hit carries no Interactable.
-            Interactable target = nearestHit.collider.gameObject.GetComponent<Interactable>();
-            return target;
+            return nearestHit.collider.gameObject.GetComponent<Interactable>();
         }
         return null;
     }

@@ -50,8 +50,7 @@ public class MouseDragObject : MonoBehaviour
         }
         if (isHit)
         {
-            GameObject target = nearestHit.collider.gameObject;
-            return target;
+            return nearestHit.collider.gameObject;
         }
         return null;
     }

@@ -8,9 +8,9 @@ public class RectTransformTweenHelper : MonoBehaviour
     /// Interpolates the anchored position along the curve and then sets the exact target, because
     /// the loop can stop short of t = 1.
     /// </summary>
-    public static IEnumerator TweenToTarget(RectTransform objectToMove, UnityEngine.Vector3 targetPos, float time, AnimationCurve curve)
+    public static IEnumerator TweenToTarget(RectTransform objectToMove, Vector3 targetPos, float time, AnimationCurve curve)
     {
-        UnityEngine.Vector3 startPos = objectToMove.anchoredPosition;
+        Vector3 startPos = objectToMove.anchoredPosition;
         float t = 0f;
         float curveT = 0f;
 

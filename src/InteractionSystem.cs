@@ -34,8 +34,8 @@ public class InteractionSystem : MonoBehaviour
     private bool _doubleClickedThisUpdate = false;
 #endregion
 
-#region Trap Doors
-    private List<SnapTriggerZone> _shownTrapZones; 
+#region Snap Zones
+    private List<SnapTriggerZone> _shownSnapZones; 
 #endregion
 
     void Start()
@@ -232,7 +232,7 @@ public class InteractionSystem : MonoBehaviour
     /// </summary>
     public void HighlightSnapPoints(Interactable interactable)
     {
-        _shownTrapZones = new List<SnapTriggerZone>();
+        _shownSnapZones = new List<SnapTriggerZone>();
         var snaps = FindObjectsOfType<SnapTriggerZone>();
         for (int i = 0; i < snaps.Length; i++)
         {
@@ -240,7 +240,7 @@ public class InteractionSystem : MonoBehaviour
             if (snaps[i].SnappedInteractable == null && snaps[i].tag == interactable.SnapTagName)
             {
                 snaps[i].ShowSnappable();
-                _shownTrapZones.Add(snaps[i]);
+                _shownSnapZones.Add(snaps[i]);
             }
         }
     }
@@ -250,11 +250,11 @@ public class InteractionSystem : MonoBehaviour
     /// </summary>
     public void UnhighlightSnapPoints()
     {
-        for (int i = 0; i < _shownTrapZones.Count; i++)
+        for (int i = 0; i < _shownSnapZones.Count; i++)
         {
-            _shownTrapZones[i].HideSnappable();
+            _shownSnapZones[i].HideSnappable();
         }
-        _shownTrapZones = null;
+        _shownSnapZones = null;
     }
 
     public void UpdateInspecting()

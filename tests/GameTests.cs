@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job of JOBS.md played through the example's scenes on typed input
+// Each task of the game, played through the example's scenes on typed input
 public class GameTests
 {
     private const string DoubleClick = "down 0,up 0,down 0,up 0,wait 0.5";
